@@ -24,7 +24,7 @@ public class UI : MonoBehaviour
     private void Update()
     {
         // Width scales to health at 400 for full; 5 of 10 HP gives 200.
-        bossBar.sizeDelta = new Vector2((float)boss.currentHP / (float)boss.maxHP *400, 50);
-        playerBar.sizeDelta = new Vector2((float)player.currentHP / (float)player.maxHP *400, 50);
+        bossBar.sizeDelta = new Vector2((float)boss.currentHP / boss.maxHP *400, 50);
+        playerBar.sizeDelta = new Vector2((float)player.currentHP / player.maxHP *400, 50);
     }
 }
