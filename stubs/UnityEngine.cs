@@ -194,7 +194,7 @@ public static class Engine
     {
         Send(All<MonoBehaviour>(), "FixedUpdate");
         foreach (var body in All<Rigidbody2D>())
-            body.transform.position += new Vector3(body.velocity.x, body.velocity.y, 0) * (Time.fixedDeltaTime * Time.timeScale);
+            body.transform.position += new Vector3(body.velocity.x, body.velocity.y, 0) * Time.deltaTime;
         var colliders = All<Collider2D>().Where(c => c.enabled).ToList();
         var now = new HashSet<(Collider2D, Collider2D)>();
         foreach (var a in colliders)
